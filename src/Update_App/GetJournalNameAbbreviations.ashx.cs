@@ -1,0 +1,60 @@
+using System;
+using System.Text;
+using System.Web;
+using Ixririo.NoteFirst.Tool;
+using Ixririo.NoteFirst.Server.Business;
+using Ixririo.NoteFirst.Model;
+using System.Collections.Generic;
+
+namespace Update
+{
+    public class GetJournalNameAbbreviations : IHttpHandler
+    {
+
+        public void ProcessRequest(HttpContext context)
+        {
+            string strVersion = context.Request.Params["Version"];
+            if (string.IsNullOrEmpty(strVersion))
+            {
+                return;
+            }
+
+            DateTime timestamp = new DateTime();
+            if (DateTime.TryParse(strVersion, out timestamp))
+            {
+                if (timestamp != new DateTime())
+                {
+                    byte[] contents = GetNewJournalNameAbbreviations(timestamp);
+                    if (contents == null)
+                    {
+                        return;
+                    }
+                    context.Response.OutputStream.Write(contents, 0, contents.Length);
+                }
+            }
+        }
+
+        public bool IsReusable
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        private byte[] GetNewJournalNameAbbreviations(DateTime timestamp)
+        {
+            List<JournalNameAbbreviations> resolvers = JournalName.GetJournalNameByTimestamp(timestamp);
+            if (resolvers.Count > 0)
+            {
+                string json = Serializable.XmlSerializable(resolvers.ToArray());
+                if (!string.IsNullOrEmpty(json))
+                {
+                    return DataCompress.GzipCompress(Encoding.UTF8.GetBytes(json));
+                }
+            }
+
+            return null;
+        }
+    }
+}
