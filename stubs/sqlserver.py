@@ -16,8 +16,8 @@ def bvarchar(text):
     return bytes([len(text)]) + text.encode('utf-16-le')
 
 
-def done(status=0, count=0, token=0xFD):
-    return struct.pack('<BHHQ', token, status, 0, count)
+def done(status=0, count=0):
+    return struct.pack('<BHHQ', 0xFD, status, 0, count)
 
 
 PRELOGIN = bytes([0, 0, 11, 0, 6, 1, 0, 17, 0, 1, 0xFF, 10, 0, 0, 0, 0, 0, 2])
@@ -66,8 +66,10 @@ def rpc(body, pos):
         elif kind == 0x6F:  # DATETIME: days since 1900, 1/300 seconds since midnight
             size = body[pos + 2]
             pos += 3
-            days, ticks = struct.unpack_from('<iI', body, pos) if size else (0, 0)
-            value = (datetime.datetime(1900, 1, 1) + datetime.timedelta(days, ticks / 300)).isoformat(' ') if size else None
+            value = None
+            if size:
+                days, ticks = struct.unpack_from('<iI', body, pos)
+                value = (datetime.datetime(1900, 1, 1) + datetime.timedelta(days, ticks / 300)).isoformat(' ')
         else:
             raise ValueError('parameter type 0x%02X is not supported' % kind)
         pos += size % 0xFFFF
