@@ -5,7 +5,8 @@ cd "$(dirname "$0")/.."
 mkdir -p run
 ./start.sh tests/data.sql > run/start.log 2>&1 &
 pid=$!
-trap 'kill $pid' EXIT
+D=src/Roaming/Update_App/App_Data
+trap 'kill $pid; rm -f "$D/update.bin"' EXIT
 U=http://127.0.0.1:8080/Update_App
 R=http://127.0.0.1:8080/Roaming/Update_App
 for i in $(seq 300); do
@@ -21,10 +22,12 @@ field() {
     curl -sS "$U/$1" | gunzip | sed -n "s/.*<$2>\(.*\)<\/$2>/\1/p" | paste -sd,
 }
 
-head -c 5000 /dev/urandom > run/update.bin
-curl -sSG "$R/GetUpdate.ashx" --data-urlencode "Uri=$PWD/run/update.bin" -o run/got.bin
-check "GetUpdate returns the file" same "$(cmp -s run/update.bin run/got.bin && echo same)"
-check "GetUpdate of a missing path" "" "$(curl -sSG "$R/GetUpdate.ashx" --data-urlencode "Uri=$PWD/run/missing")"
+mkdir -p "$D"
+head -c 5000 /dev/urandom > "$D/update.bin"
+curl -sSG "$R/GetUpdate.ashx" --data-urlencode "Uri=update.bin" -o run/got.bin
+check "GetUpdate returns the file" same "$(cmp -s "$D/update.bin" run/got.bin && echo same)"
+check "GetUpdate of a missing path" "" "$(curl -sSG "$R/GetUpdate.ashx" --data-urlencode "Uri=missing")"
+check "GetUpdate of a file outside App_Data" "" "$(curl -sSG "$R/GetUpdate.ashx" --data-urlencode "Uri=$PWD/README.md")"
 
 check "GetVersion newest with a package" pkg/1-3.zip "$(curl -sS "$U/GetVersion.ashx?Version=1.0&Product=NoteFirst")"
 check "GetVersion for a sysVersion" $'pkg/1-2.zip\xee\x99\xa6\xee\x99\xa6f2' "$(curl -sS "$U/GetVersion.ashx?Version=1.0&Product=NoteFirst&sysVersion=Win7")"

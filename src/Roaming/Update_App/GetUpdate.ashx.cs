@@ -9,9 +9,11 @@ namespace WebService
 
         public void ProcessRequest(HttpContext context)
         {
-            if (File.Exists(context.Request.Params["Uri"]))
+            string folder = context.Server.MapPath("~/App_Data") + Path.DirectorySeparatorChar;
+            string uri = Path.GetFullPath(Path.Combine(folder, context.Request.Params["Uri"] ?? string.Empty));
+            if (uri.StartsWith(folder) && File.Exists(uri))
             {
-                context.Response.WriteFile(context.Request.Params["Uri"]);
+                context.Response.WriteFile(uri);
             }
         }
 
