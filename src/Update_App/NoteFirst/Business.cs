@@ -69,7 +69,7 @@ namespace Ixririo.NoteFirst.Server.Business
     {
         public List<RssInfo> GetModelList(string strWhere)
         {
-            return DbHelper.Query<RssInfo>("select * from [RssInfo] where" + strWhere);
+            return DbHelper.Query<RssInfo>("select * from [RssInfo] where " + strWhere);
         }
     }
 }
