@@ -9,7 +9,7 @@ namespace Update
 
         public void ProcessRequest(HttpContext context)
         {
-            string setupFunciton = string.Empty;
+            string setupFunction = string.Empty;
             string md5 = context.Request.Params["MD5"];
             string sha1 = context.Request.Params["SHA1"];
             if (!string.IsNullOrEmpty(md5) && !string.IsNullOrEmpty(sha1))
@@ -26,12 +26,12 @@ namespace Update
                     {
                         if (reader.Read())
                         {
-                            setupFunciton = reader["SetupFuncion"].ToString();
+                            setupFunction = reader["SetupFuncion"].ToString();
                         }
                     }
                 }
             }
-            context.Response.Write(setupFunciton);
+            context.Response.Write(setupFunction);
         }
 
         public bool IsReusable
