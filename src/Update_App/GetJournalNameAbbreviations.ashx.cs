@@ -44,13 +44,13 @@ namespace Update
 
         private byte[] GetNewJournalNameAbbreviations(DateTime timestamp)
         {
-            List<JournalNameAbbreviations> resolvers = JournalName.GetJournalNameByTimestamp(timestamp);
-            if (resolvers.Count > 0)
+            List<JournalNameAbbreviations> abbreviations = JournalName.GetJournalNameByTimestamp(timestamp);
+            if (abbreviations.Count > 0)
             {
-                string json = Serializable.XmlSerializable(resolvers.ToArray());
-                if (!string.IsNullOrEmpty(json))
+                string xml = Serializable.XmlSerializable(abbreviations.ToArray());
+                if (!string.IsNullOrEmpty(xml))
                 {
-                    return DataCompress.GzipCompress(Encoding.UTF8.GetBytes(json));
+                    return DataCompress.GzipCompress(Encoding.UTF8.GetBytes(xml));
                 }
             }
 

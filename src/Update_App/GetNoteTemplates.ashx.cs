@@ -49,10 +49,10 @@ namespace Update
                 {
                     note.NContent = ConvertToBase64(note.NContent);//处理模板格式用的
                 }
-                string json = Serializable.XmlSerializable(noteTemplates.ToArray());
-                if (!string.IsNullOrEmpty(json))
+                string xml = Serializable.XmlSerializable(noteTemplates.ToArray());
+                if (!string.IsNullOrEmpty(xml))
                 {
-                    zipData = DataCompress.GzipCompress(Encoding.UTF8.GetBytes(json));//进行了压缩的数据
+                    zipData = DataCompress.GzipCompress(Encoding.UTF8.GetBytes(xml));//进行了压缩的数据
                 }
             }
 

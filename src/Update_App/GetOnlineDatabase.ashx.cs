@@ -49,10 +49,10 @@ namespace Update
                 {
                     resolvers[i].Content = ConvertToBase64(resolvers[i].Content);
                 }
-                string json = Serializable.XmlSerializable(resolvers.ToArray());
-                if (!string.IsNullOrEmpty(json))
+                string xml = Serializable.XmlSerializable(resolvers.ToArray());
+                if (!string.IsNullOrEmpty(xml))
                 {
-                    return DataCompress.GzipCompress(Encoding.UTF8.GetBytes(json));
+                    return DataCompress.GzipCompress(Encoding.UTF8.GetBytes(xml));
                 }
             }
 
