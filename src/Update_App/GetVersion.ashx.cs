@@ -56,30 +56,30 @@ namespace Update
                 SqlCommand command = conn.CreateCommand();
                 command.CommandText = "select * from [Edition] where Product=@Product order by DataCreated desc ";
                 command.Parameters.Add(new SqlParameter("@Product", product));
-                List<Edition> dicOldAndNew = new List<Edition>();
+                List<Edition> editions = new List<Edition>();
 
                 using (SqlDataReader reader = command.ExecuteReader())
                 {
-                    Edition vs;
+                    Edition edition;
                     while (reader.Read())
                     {
-                        vs = new Edition();
-                        vs.Function = reader["Function"].ToString();
-                        vs.Name = reader["Name"].ToString();
+                        edition = new Edition();
+                        edition.Function = reader["Function"].ToString();
+                        edition.Name = reader["Name"].ToString();
                         if (reader["SysVersion"] == null)
                         {
-                            vs.SysVersion = string.Empty;
+                            edition.SysVersion = string.Empty;
                         }
                         else
                         {
-                            vs.SysVersion = reader["SysVersion"].ToString();
+                            edition.SysVersion = reader["SysVersion"].ToString();
                         }
 
-                        dicOldAndNew.Add(vs);
+                        editions.Add(edition);
                     }
                 }
 
-                foreach (Edition edition in dicOldAndNew)
+                foreach (Edition edition in editions)
                 {
                     /*首先根据sysVersion来判断当前操作系统是否支持此版本*/
                     if (string.IsNullOrEmpty(edition.SysVersion) || string.IsNullOrEmpty(sysversion) || edition.SysVersion.Contains(sysversion))
