@@ -17,8 +17,8 @@ namespace Update
             string rssName = context.Request["rssName"];
             if (!string.IsNullOrEmpty(rssName))
             {
-                RssInfoBLL blL = new RssInfoBLL();
-                List<RssInfo> list = blL.GetModelList(" ApprovalStatus=2"+" and RssName like '%" + rssName.Replace("'", "''") + "%'");
+                RssInfoBLL bll = new RssInfoBLL();
+                List<RssInfo> list = bll.GetModelList(" ApprovalStatus=2"+" and RssName like '%" + rssName.Replace("'", "''") + "%'");
                 if (list.Count > 0)
                 {
                     StringBuilder strBuilder = new StringBuilder();
